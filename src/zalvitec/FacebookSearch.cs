@@ -58,7 +58,7 @@ namespace zalvitec
 
         public FBClient()
         {
-            _httpClient = new HttpClient() { BaseAddress = new Uri($"https://graph.facebook.com/v3.2/") };
+            _httpClient = new HttpClient() { BaseAddress = new Uri(Properties.Settings.Default.Facebook_graphUrl) };
             _httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
         }
 

@@ -7,7 +7,7 @@ using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using Microsoft.Office.Tools;
 using jalsavel.Api;
 using jalsavel.Api.DTO;
-using jalsavel.Api.APIConfiguration;
+using static jalsavel.Api.APIConfiguration;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using static System.Environment;

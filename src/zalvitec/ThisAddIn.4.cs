@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Tools;
 using jalsavel.Api;
-using jalsavel.Api.APIConfiguration;
+using static jalsavel.Api.APIConfiguration;
 using jalsavel.Api.DTO;
 using zalvitec.Properties;
 using zalvitec.WordCloud.Base;

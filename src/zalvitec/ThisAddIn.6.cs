@@ -4,7 +4,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using Office = Microsoft.Office.Core;
 using System.Windows.Forms;
 using jalsavel.Api.DTO;
-using jalsavel.Api.Helpers;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;

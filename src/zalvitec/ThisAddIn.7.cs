@@ -24,6 +24,7 @@ namespace zalvitec
             int sentimentColumnIndex, positiveCount, neutralCount, negativeCount, col_index_itemSentiments, col_index_itemEntities, col_index_user_categories, col_index_auto_categories;
             List<CategoryValues> lstAutoCategories, lstUserCategories;
             List<ItemSentiment> lstThematicAnalysis, lstEntityAnalysis;
+            string decSep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
 
 
 
@@ -181,12 +182,13 @@ namespace zalvitec
                             {
                                 string category = temp.First().Trim();
                                 // The score is parsed by Convert.ToDecimal under the current
-                                // culture, after the point is turned back into a comma. For
-                                // example " +0.85" becomes "0,85", which reads as 0.85 only where
-                                // the comma is the decimal separator. A value that cannot be
-                                // parsed throws here, and this loop has no try/catch around it.
-                                decimal score = Convert.ToDecimal(temp[1].Replace("+", "").Replace(".", ",").Trim());
-                                if (score >= Settings.Default.AutoCatMinScore)
+                                // culture, after the point is turned into the culture's decimal
+                                // separator. For example " +0.85" becomes "0.85" where the point
+                                // is the separator and "0,85" where the comma is. A value that
+                                // cannot be parsed throws here, and this loop has no try/catch
+                                // around it.
+                                decimal score = Convert.ToDecimal(temp[1].Replace("+", "").Replace(".", decSep).Trim());
+                                if ((double)score >= Settings.Default.AutoCatMinScore)
                                 {
                                     // Categories are matched case-insensitively after trimming, so
                                     // "Sport" and "sport " share one entry. The first spelling
@@ -236,8 +238,8 @@ namespace zalvitec
                             if (temp.Length == 2)
                             {
                                 string category = temp.First().Trim();
-                                decimal score = Convert.ToDecimal(temp[1].Replace("+", "").Replace(".", ",").Trim());
-                                if (score >= Settings.Default.UserCatMinScore)
+                                decimal score = Convert.ToDecimal(temp[1].Replace("+", "").Replace(".", decSep).Trim());
+                                if ((double)score >= Settings.Default.UserCatMinScore)
                                 {
                                     if (!lstUserCategories.Any(a => a.CategoryName.Trim().ToLower() == category.ToLower()))
                                     {
@@ -319,10 +321,10 @@ namespace zalvitec
                                     thematic.ScoreStr = str_item.Split(',')[2];
                                     thematic.SourceText = text;
                                     thematic.SentenceSentimentDisplayString = sentiment + " " + textSentiment.ToString("0.00");
-                                    // The score is parsed with the same culture-dependent comma
+                                    // The score is parsed with the same culture-dependent separator
                                     // swap as the categories. A failure is swallowed by the catch,
                                     // which drops only this item.
-                                    thematic.Score = Convert.ToDouble(str_item.Split(',')[2].Replace("+", "").Replace(".", ",").Trim());
+                                    thematic.Score = Convert.ToDouble(str_item.Split(',')[2].Replace("+", "").Replace(".", decSep).Trim());
                                     var ttt = thematic;
                                     // A theme is skipped only when name, score and sentiment all
                                     // match an entry already listed. The same theme with a
@@ -365,7 +367,7 @@ namespace zalvitec
                                     thematic.ScoreStr = str_item.Split(',')[3];
                                     thematic.SourceText = text;
                                     thematic.SentenceSentimentDisplayString = sentiment + " " + textSentiment.ToString("0.00");
-                                    thematic.Score = Convert.ToDouble(str_item.Split(',')[3].Replace("+", "").Replace(".", ",").Trim());
+                                    thematic.Score = Convert.ToDouble(str_item.Split(',')[3].Replace("+", "").Replace(".", decSep).Trim());
                                     var ttt = thematic;
                                     if (!lstEntityAnalysis.Any(a => a.Name == ttt.Name && a.Score == ttt.Score && a.Sentiment == ttt.Sentiment))
                                     {

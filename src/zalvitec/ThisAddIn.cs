@@ -382,5 +382,75 @@ namespace zalvitec
             }
 
         }
+
+        internal AnalysisPane AnalysisPaneForm;
+        internal Microsoft.Office.Tools.CustomTaskPane AnalysisCustomPane;
+
+        private void ThisAddIn_Startup(object sender, EventArgs e)
+        {
+            AnalysisPaneForm = new AnalysisPane();
+            RegisterAnalysisPane();
+            Application.SheetSelectionChange += Application_SheetSelectionChange;
+
+            button = AddContextMenuButton("Cell", "Analyze Selection");
+            button2 = AddContextMenuButton("Cell", "Categorize Selection");
+            button3 = AddContextMenuButton("Cell", "Extract from Selection");
+            buttonR = AddContextMenuButton("Row", "Analyze Selection");
+            buttonR2 = AddContextMenuButton("Row", "Categorize Selection");
+            buttonR3 = AddContextMenuButton("Row", "Extract from Selection");
+            buttonH = AddContextMenuButton("Column", "Analyze Selection");
+            buttonH2 = AddContextMenuButton("Column", "Categorize Selection");
+            buttonH3 = AddContextMenuButton("Column", "Extract from Selection");
+
+            if (Properties.Settings.Default.APIkey == "" && Properties.Settings.Default.APISecret == "")
+            {
+                ShowLoginPrompt();
+            }
+        }
+
+        private CommandBarButton AddContextMenuButton(string commandBar, string caption)
+        {
+            var menuButton = (CommandBarButton)Application.CommandBars[commandBar].Controls.Add(MsoControlType.msoControlButton, Temporary: true);
+            menuButton.Caption = caption;
+            menuButton.Tag = "JALSAVEL " + commandBar + " " + caption;
+            menuButton.Click += Analyse_Click;
+            return menuButton;
+        }
+
+        /// <summary>
+        /// baseName when no sheet has that name yet, else baseName with the first free number,
+        /// e.g. "Analysis (2)".
+        /// </summary>
+        public string GetNewSheetName(string baseName)
+        {
+            string name = baseName;
+            for (int i = 2; FindSheetByName(name) != null; i++)
+            {
+                name = baseName + " (" + i + ")";
+            }
+            return name;
+        }
+
+        public Worksheet FindSheetByName(string name)
+        {
+            foreach (Worksheet sheet in Application.Sheets)
+            {
+                if (sheet.Name == name)
+                {
+                    return sheet;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Pastes the clipboard into the selected cells and colours it as CopyToNewWorkSheet does.
+        /// </summary>
+        public void PasteResultToSelection()
+        {
+            Application.Selection.PasteSpecial(XlPasteType.xlPasteAll);
+            AnalysisUtil.ApplyPastedSentimentColors(Application.Selection);
+            Clipboard.Clear();
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace zalvitec
             List<SocialItem> style_list = new List<SocialItem>();
 
 
-            string url = "https://api.twitter.com/2/tweets/search/recent?query=" + search + "&tweet.fields=author_id,created_at,lang";
+            string url = Properties.Settings.Default.TwitterAPI_searchUrl + "?query=" + search + "&tweet.fields=author_id,created_at,lang";
             if (!String.IsNullOrEmpty(max_id))
             {
                 // The token is appended unescaped, as returned by the previous response.

@@ -2,11 +2,7 @@ using System.Collections.Generic;
 
 using System.Linq;
 using zalvitec.WordCloud.Base.TextAnalyses.Blacklist;
-using zalvitec.WordCloud.Base.TextAnalyses.Cleaners;
-using zalvitec.WordCloud.Base.TextAnalyses.Extraction;
-using zalvitec.WordCloud.Base.TextAnalyses.Finders;
 using zalvitec.WordCloud.Base.TextAnalyses.Processing;
-using zalvitec.WordCloud.Base.TextAnalyses.Splitters;
 using zalvitec.WordCloud.Base.TextAnalyses.Stemmers;
 
 namespace zalvitec

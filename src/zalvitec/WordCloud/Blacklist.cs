@@ -1,0 +1,7 @@
+namespace zalvitec.WordCloud.Base.TextAnalyses.Blacklist
+{
+    public interface IBlacklist
+    {
+        bool Countains(string word);
+    }
+}

@@ -62,6 +62,13 @@ namespace ExcelStandIn
             {
                 LoadCsv(Application.Active, csvPath);
             }
+            // Office gives an add-in its own folder to load its dependencies from.
+            string addinFolder = Path.GetDirectoryName(Path.GetFullPath(addinPath));
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string dependency = Path.Combine(addinFolder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(dependency) ? Assembly.LoadFrom(dependency) : null;
+            };
             Assembly addin = Assembly.LoadFrom(addinPath);
             ApplySettings(addin, settings);
             var factory = new Microsoft.Office.Tools.Excel.ApplicationFactory(Application);
@@ -265,9 +272,11 @@ namespace ExcelStandIn
             Excel.Range selection;
             int rows, columns;
             double[] widths;
+            Excel.Shape[] pictures;
             lock (Application.Sync)
             {
                 shownSheet = Application.Active;
+                pictures = shownSheet.Shapes.Cast<Excel.Shape>().Where(p => p.PictureFile != null).ToArray();
                 selection = shownSheet.Sel;
                 rows = Math.Max(shownSheet.CellMap.Keys.Select(k => k.Item1).DefaultIfEmpty().Max() + 20, 100);
                 columns = Math.Max(shownSheet.CellMap.Keys.Select(k => k.Item2).Concat(shownSheet.Widths.Keys).DefaultIfEmpty().Max() + 2, 26);
@@ -293,6 +302,21 @@ namespace ExcelStandIn
             }
             syncing = false;
             grid.Invalidate();
+
+            // Pictures lie over the grid at their place on the sheet.
+            foreach (var shown in grid.Controls.OfType<PictureBox>().ToList())
+            {
+                shown.Dispose();
+            }
+            foreach (var picture in pictures)
+            {
+                grid.Controls.Add(new PictureBox
+                {
+                    Bounds = new Rectangle(grid.RowHeadersWidth + (int)picture.Left, grid.ColumnHeadersHeight + (int)picture.Top, (int)picture.Width, (int)picture.Height),
+                    ImageLocation = picture.PictureFile,
+                    SizeMode = PictureBoxSizeMode.Zoom
+                });
+            }
 
             sheetTabs.Items.Clear();
             foreach (Excel.Worksheet sheet in Application.Sheets)

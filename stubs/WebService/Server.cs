@@ -104,7 +104,7 @@ namespace WebServiceStandIn
                     }
                     var json = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer));
                     Write(stream, "HTTP/1.1 " + status + " " + (status == 200 ? "OK" : ((HttpStatusCode)status).ToString())
-                        + "\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: " + json.Length + "\r\nConnection: close\r\n\r\n");
+                        + "\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: " + json.Length + "\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n");
                     stream.Write(json, 0, json.Length);
                 }
             }

@@ -32,6 +32,7 @@ namespace zalvitec.Tests
         readonly StandInServer server = new StandInServer(DataDir);
         public HostWindow Window;
         public bool PromptedForCredentials;
+        readonly System.Collections.Generic.HashSet<Form> dialogs = new System.Collections.Generic.HashSet<Form>();
 
         public AddInFixture()
         {
@@ -40,6 +41,7 @@ namespace zalvitec.Tests
             var shown = new ManualResetEventSlim();
             var ui = new Thread(() =>
             {
+                System.Windows.Forms.Application.ThreadException += (s, e) => Console.Error.WriteLine("UIEX " + e.Exception);
                 Window = Host.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zalvitec.dll"), null,
                     "APIkey=", "APISecret=", "RequestIntervalSec=0", "UseProxy=True", "ProxyHost=127.0.0.1", "ProxyPort=" + server.Port,
                     "TwitterAPI_searchUrl=" + service + "/2/tweets/search/recent", "Facebook_graphUrl=" + service + "/v3.2/",
@@ -72,8 +74,8 @@ namespace zalvitec.Tests
         /// <summary>Runs an action that opens a modal dialog; the test answers the dialog, then waits for the task.</summary>
         public Task Begin(Action action) => Task.Run(() => OnUi(action));
 
-        /// <summary>Finds the open form of that type (and title) and acts on it on its own thread.</summary>
-        public void Answer<T>(Action<T> answer, string title = null) where T : Form
+        /// <summary>Waits for the open form of that type (and title); message boxes only when asked for.</summary>
+        public T WaitFor<T>(string title = null, bool messageBox = false) where T : Form
         {
             var until = DateTime.Now.AddSeconds(30);
             while (DateTime.Now < until)
@@ -81,25 +83,39 @@ namespace zalvitec.Tests
                 T form = null;
                 try
                 {
-                    form = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (title == null || f.Text == title));
+                    form = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (title == null || f.Text == title) && (f.GetType().Name == "MessageBoxForm") == messageBox);
                 }
                 catch (InvalidOperationException)
                 {
                 }
                 if (form != null && form.IsHandleCreated)
                 {
-                    form.Invoke(new Action(() => answer(form)));
-                    return;
+                    dialogs.Add(form);
+                    return form;
                 }
                 Thread.Sleep(50);
             }
             throw new TimeoutException("no " + typeof(T).Name + " " + title);
         }
 
+        /// <summary>Answers the form on its own thread without waiting, as the answer may open another dialog.</summary>
+        public void Answer<T>(Action<T> answer, string title = null) where T : Form
+        {
+            var form = WaitFor<T>(title);
+            form.BeginInvoke(new Action(() => answer(form)));
+        }
+
+        public R Read<T, R>(Func<T, R> read) where T : Form
+        {
+            var form = WaitFor<T>();
+            return (R)form.Invoke(new Func<R>(() => read(form)));
+        }
+
         /// <summary>Answers the message box with that caption.</summary>
         public void AnswerMessage(string caption, DialogResult result = DialogResult.OK)
         {
-            Answer<Form>(form => form.DialogResult = result, caption);
+            var box = WaitFor<Form>(caption, true);
+            box.BeginInvoke(new Action(() => box.DialogResult = result));
         }
 
         public static T Find<T>(Control root, string name) where T : Control => (T)root.Controls.Find(name, true).Single();
@@ -128,6 +144,17 @@ namespace zalvitec.Tests
             });
         }
 
+        public void RunAnalysis(params string[] texts)
+        {
+            SelectTexts(texts);
+            OnUi(() => Window.ClickRibbon("btnRunAnalysis"));
+            WaitForRun();
+        }
+
+        public static string Text(Excel.Worksheet sheet, string address) => sheet.Range[address].Text;
+
+        public static int Fill(Excel.Worksheet sheet, string address) => Convert.ToInt32(sheet.Range[address].Interior.Color);
+
         /// <summary>Waits for the add-in's worker thread, then for the pane updates it posted.</summary>
         public void WaitForRun()
         {
@@ -145,8 +172,24 @@ namespace zalvitec.Tests
             return port;
         }
 
+        /// <summary>
+        /// The add-in leaves its dialogs undisposed: dispose them on their threads, as Mono's
+        /// finalizer thread fails on forms that had an owner.
+        /// </summary>
         public void Dispose()
         {
+            foreach (var form in dialogs.Where(f => !f.IsDisposed))
+            {
+                try
+                {
+                    form.Invoke(new Action(form.Dispose));
+                }
+                catch (InvalidOperationException)
+                {
+                    form.Dispose();
+                }
+            }
+            OnUi(Window.Close);
             server.Stop();
         }
     }

@@ -49,7 +49,6 @@ namespace zalvitec.Tests
         public void CategorizeReturnsAutoCategoriesAndTheUserCategoriesOfTheModelInSettings()
         {
             var result = AnalysisUtil.Categorize(Text);
-            System.Console.WriteLine("DBG " + Properties.Settings.Default.UserCategoryModelName + " " + Serializers.ToJSON(result));
 
             Assert.Equal((int)DocumentResultStatus.Ok, result.Status);
             Assert.NotEmpty(result.AutoCategories);

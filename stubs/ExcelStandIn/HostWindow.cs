@@ -55,6 +55,7 @@ namespace ExcelStandIn
             grid.RowPostPaint += (s, e) => TextRenderer.DrawText(e.Graphics, (e.RowIndex + 1).ToString(), grid.Font, new Rectangle(e.RowBounds.X, e.RowBounds.Y, grid.RowHeadersWidth, e.RowBounds.Height), Color.Black);
             grid.SelectionChanged += GridSelectionChanged;
             grid.CellMouseDown += GridCellMouseDown;
+            grid.RightMouseDown += GridCellMouseDown;
             CreateHandle();
 
             Application = new Excel.Application { Ui = this };
@@ -352,7 +353,7 @@ namespace ExcelStandIn
                 shownSelection = null;
                 ScheduleRefresh();
             }
-            if (syncing || grid.Rebinding || grid.SelectedCells.Count == 0)
+            if (syncing || grid.Rebinding || Disposing || grid.SelectedCells.Count == 0)
             {
                 return;
             }
@@ -373,7 +374,7 @@ namespace ExcelStandIn
             string bar = c == 0 ? "Row" : r == 0 ? "Column" : "Cell";
             Excel.Range target = bar == "Row" ? new Excel.Range(shownSheet, r, 1, r, Excel.Worksheet.MaxCol)
                 : bar == "Column" ? new Excel.Range(shownSheet, 1, c, Excel.Worksheet.MaxRow, c) : At(e.RowIndex, e.ColumnIndex);
-            if (bar == "Column" || e.Button == MouseButtons.Right && !shownSelection.Contains((Math.Max(r, 1), Math.Max(c, 1))))
+            if ((bar == "Column" || e.Button == MouseButtons.Right) && !(shownSelection.Contains((target.R1, target.C1)) && shownSelection.Contains((target.R2, target.C2))))
             {
                 target.Select();
                 RefreshView();
@@ -417,6 +418,17 @@ namespace ExcelStandIn
             protected override void OnHandleCreated(EventArgs e) => Rebind(() => base.OnHandleCreated(e));
 
             protected override void OnBindingContextChanged(EventArgs e) => Rebind(() => base.OnBindingContextChanged(e));
+
+            internal event DataGridViewCellMouseEventHandler RightMouseDown;
+
+            /// <summary>Mono raises CellMouseDown for cells only, after it has moved the selection: a right-click,
+            /// on a cell or a header, goes to the host alone, which keeps a selection that holds what was clicked.</summary>
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                HitTestInfo hit = HitTest(e.X, e.Y);
+                if (e.Button == MouseButtons.Right) RightMouseDown?.Invoke(this, new DataGridViewCellMouseEventArgs(hit.ColumnIndex, hit.RowIndex, e.X, e.Y, e));
+                else base.OnMouseDown(e);
+            }
 
             private void Rebind(Action action)
             {

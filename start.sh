@@ -11,5 +11,5 @@ trap 'kill $!' EXIT
 host=(mono stubs/ExcelStandIn/bin/Debug/ExcelStandIn.exe src/zalvitec/bin/Debug/zalvitec.dll "$@"
     --set UseProxy=True --set ProxyHost=127.0.0.1 --set ProxyPort=$port
     --set TwitterAPI_searchUrl=$service/2/tweets/search/recent --set Facebook_graphUrl=$service/v3.2/
-    --set TwitterAPI_consumerKey=demo-bearer --set Facebook_access_token=demo-token)
+    --set TwitterAPI_consumerKey=demo-twitter-key --set TwitterAPI_consumerSecret=demo-twitter-secret --set Facebook_access_token=demo-token)
 if [ -n "${DISPLAY:-}" ]; then "${host[@]}"; else xvfb-run -a "${host[@]}"; fi

@@ -1,9 +1,9 @@
 #!/usr/bin/env bash
-# Installs what is missing (Mono, Xvfb), builds everything and runs the tests.
+# Installs what is missing (Mono, Xvfb, OpenSSL), builds everything and runs the tests.
 set -euo pipefail
 cd "$(dirname "$0")"
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
-    apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-complete xvfb xauth
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v openssl >/dev/null; then
+    apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-complete xvfb xauth openssl
 fi
 dotnet build zalvitec.sln -nologo -v q
 runner=$(ls "$HOME"/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)

@@ -803,6 +803,7 @@ namespace zalvitec
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Summary report error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -820,6 +821,7 @@ namespace zalvitec
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Keyword analysis error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }

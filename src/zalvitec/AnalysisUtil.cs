@@ -326,7 +326,7 @@ namespace zalvitec
 
         /// <summary>
         /// Builds the categorization grid. The source-text column is optional, and each category
-        /// column depends on both the DetectSlang setting and its own Show setting.
+        /// column depends on its own Show setting.
         /// </summary>
         public static void SetCategorizationGridViewColumns(DataGridView gv)
         {
@@ -344,7 +344,7 @@ namespace zalvitec
                 if (gv.Columns[dgvColumn.Name] == null) { gv.Columns.Add(dgvColumn); }
             }
 
-            if ((Boolean)Properties.Settings.Default.DetectSlang == true && (Boolean)Properties.Settings.Default.ShowAutoCats == true)
+            if ((Boolean)Properties.Settings.Default.ShowAutoCats == true)
             {
                 dgvColumn = new DataGridViewTextBoxColumn();
                 dgvColumn.Width = 180;
@@ -353,7 +353,7 @@ namespace zalvitec
                 dgvColumn.HeaderText = "Auto Categories";
                 if (gv.Columns[dgvColumn.Name] == null) { gv.Columns.Add(dgvColumn); }
             }
-            if ((Boolean)Properties.Settings.Default.DetectSlang == true && (Boolean)Properties.Settings.Default.ShowUserCats == true)
+            if ((Boolean)Properties.Settings.Default.ShowUserCats == true)
             {
                 dgvColumn = new DataGridViewTextBoxColumn();
                 dgvColumn.Width = 180;

@@ -18,7 +18,7 @@ namespace zalvitec
         List<SocialItem> res = new List<SocialItem>();
 
         string access_token = Properties.Settings.Default.Facebook_access_token;
-        var fbClient = new FBClient();
+        using var fbClient = new FBClient();
 
         var endpoint = search;
 
@@ -52,7 +52,7 @@ namespace zalvitec
         return res;
     }
 
-    public class FBClient
+    public class FBClient : IDisposable
     {
         readonly HttpClient _httpClient;
 
@@ -61,6 +61,8 @@ namespace zalvitec
             _httpClient = new HttpClient() { BaseAddress = new Uri(Properties.Settings.Default.Facebook_graphUrl) };
             _httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
         }
+
+        public void Dispose() => _httpClient.Dispose();
 
         public T GetPostsAsync<T>(string accessToken, string endpoint, string args = null)
         {

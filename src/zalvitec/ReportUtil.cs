@@ -166,7 +166,8 @@ namespace zalvitec
             theSeries.XValues = sheet.Range["A2", "A4"];
             theSeries.Values = sheet.Range["B2", "B4"];
 
-            MSExcel.Axis valueAxis = chart.Axes(MSExcel.XlAxisType.xlValue, MSExcel.XlAxisGroup.xlPrimary) as MSExcel.Axis;
+            // A pie chart has no axes, and Excel fails the Axes call on one.
+            MSExcel.Axis valueAxis = chart.ChartType == MSExcel.XlChartType.xlPie ? null : chart.Axes(MSExcel.XlAxisType.xlValue, MSExcel.XlAxisGroup.xlPrimary) as MSExcel.Axis;
 
             // Shows the values on the slices, and the legend key beside each label.
             theSeries.ApplyDataLabels(MSExcel.XlDataLabelsType.xlDataLabelsShowValue, true, true, false, false, false, false, true, Type.Missing, Type.Missing);

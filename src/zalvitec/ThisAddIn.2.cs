@@ -35,7 +35,7 @@ namespace zalvitec
                 range.Font.Size = 16;
                 range.set_Value(Type.Missing, "Facebook Search by user: '" + search + "'" + continuousSearchText);
                 range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.LightBlue);
-                range.HorizontalAlignment = HorizontalAlignment.Center;
+                range.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
 
                 // Rows 2 and 3 are merged into one blank band between the title and the column
                 // headers.
@@ -275,6 +275,11 @@ namespace zalvitec
                     }
                 }
             }
+            catch (System.Threading.ThreadAbortException) when (!zalvitec.AnalysisPane.AnalysisInProgress)
+            {
+                // The pane's cancel aborts this thread: the abort ends here, so the lines below run.
+                System.Threading.Thread.ResetAbort();
+            }
             catch (Exception ex)
             {
             }
@@ -301,7 +306,7 @@ namespace zalvitec
                 range.Font.Size = 16;
                 range.set_Value(Type.Missing, "Twitter Search by phrase: '" + search + "'" +  continuousSearchText);
                 range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.LightBlue);
-                range.HorizontalAlignment = HorizontalAlignment.Center;
+                range.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
 
                 sheet.get_Range("A2", "J3").Merge(Type.Missing);
                 sheet.get_Range("A2", "J3").Rows.Merge(Type.Missing);
@@ -519,6 +524,11 @@ namespace zalvitec
                         }
                     }
                 }
+            }
+            catch (System.Threading.ThreadAbortException) when (!zalvitec.AnalysisPane.AnalysisInProgress)
+            {
+                // The pane's cancel aborts this thread: the abort ends here, so the lines below run.
+                System.Threading.Thread.ResetAbort();
             }
             catch (Exception ex)
             {

@@ -70,15 +70,16 @@ namespace zalvitec
                             }
 
                             // The warning is tied to reaching 1000 texts inside a selection of
-                            // more than 10000 cells, such as a whole column.
-                            if (texts.Count == 1000 && rangeCollection.Cells.Count > 10000)
+                            // more than 10000 cells, such as a whole column, and shows once: the
+                            // blanks after the 1000th text leave the count at 1000.
+                            if (texts.Count == 1000 && noDataCount == 0 && rangeCollection.Cells.Count > 10000)
                             {
                                 MessageBox.Show("You have selected a lot of cells, the analysis will continue until 10 000 items are processed!", "Warning");
                             }
 
-                            // Collection stops once the list has grown past 10000 texts. This caps
-                            // the number of requests sent in one run.
-                            if (texts.Count > 10000)
+                            // Collection stops once the list holds 10000 texts. This caps the
+                            // number of requests sent in one run.
+                            if (texts.Count >= 10000)
                             {
                                 break;
                             }
@@ -190,9 +191,15 @@ namespace zalvitec
                     }
                 }
             }
-            catch (Exception)
+            catch (ThreadAbortException) when (!AnalysisPane.AnalysisInProgress)
             {
-
+                // The pane's cancel aborts this thread: the abort ends here, so the results so far
+                // are shown below. A new run's abort, made while it is in progress, still ends it.
+                Thread.ResetAbort();
+            }
+            catch (Exception ex) when (!(ex is ThreadAbortException))
+            {
+                MessageBox.Show(ex.Message, "Analysis error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // Cleared before results are shown, on every path that reaches here, so the pane
@@ -239,12 +246,12 @@ namespace zalvitec
                                 noDataCount++;
                             }
 
-                            if (texts.Count == 1000 && rangeCollection.Cells.Count > 10000)
+                            if (texts.Count == 1000 && noDataCount == 0 && rangeCollection.Cells.Count > 10000)
                             {
                                 MessageBox.Show("You have selected a lot of cells, the analysis will continue until 10 000 items are processed!", "Warning");
                             }
 
-                            if (texts.Count > 10000)
+                            if (texts.Count >= 10000)
                             {
                                 break;
                             }
@@ -333,8 +340,15 @@ namespace zalvitec
                     }
                 }
             }
-            catch (Exception)
+            catch (ThreadAbortException) when (!AnalysisPane.AnalysisInProgress)
             {
+                // The pane's cancel aborts this thread: the abort ends here, so the results so far
+                // are shown below. A new run's abort, made while it is in progress, still ends it.
+                Thread.ResetAbort();
+            }
+            catch (Exception ex) when (!(ex is ThreadAbortException))
+            {
+                MessageBox.Show(ex.Message, "Analysis error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // On an unexpected error the pane is told to finish its categorization view before
                 // the partial results below are shown.
                 AnalysisPane.ShowCategorizationFinalResults();
@@ -381,12 +395,12 @@ namespace zalvitec
                                 noDataCount++;
                             }
 
-                            if (texts.Count == 1000 && rangeCollection.Cells.Count > 10000)
+                            if (texts.Count == 1000 && noDataCount == 0 && rangeCollection.Cells.Count > 10000)
                             {
                                 MessageBox.Show("You have selected a lot of cells, the analysis will continue until 10 000 items are processed!", "Warning");
                             }
 
-                            if (texts.Count > 10000)
+                            if (texts.Count >= 10000)
                             {
                                 break;
                             }
@@ -472,8 +486,15 @@ namespace zalvitec
                     }
                 }
             }
-            catch (Exception)
+            catch (ThreadAbortException) when (!AnalysisPane.AnalysisInProgress)
             {
+                // The pane's cancel aborts this thread: the abort ends here, so the results so far
+                // are shown below. A new run's abort, made while it is in progress, still ends it.
+                Thread.ResetAbort();
+            }
+            catch (Exception ex) when (!(ex is ThreadAbortException))
+            {
+                MessageBox.Show(ex.Message, "Analysis error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // On an unexpected error the pane is told to finish its extraction view before the
                 // partial results below are shown.
                 AnalysisPane.ShowExtractionFinalResults();

@@ -101,10 +101,11 @@ namespace zalvitec
 
             try
             {
-                CloudControl control = new CloudControl();
+                using CloudControl control = new CloudControl();
                 control.WeightedWords = new List<IWord>();
 
-                control.Font = new Font("", 12, FontStyle.Regular);
+                using Font font = new Font("", 12, FontStyle.Regular);
+                control.Font = font;
                 control.MinFontSize = Settings.Default.WordCloudFontMin;
                 control.MaxFontSize = Settings.Default.WordCloudFontMax;
                 // The maximum font size must exceed the minimum, so an inverted or equal setting
@@ -151,13 +152,15 @@ namespace zalvitec
                 control.Invalidate();
 
                 // The control is drawn off screen into a bitmap, saved as a uniquely named
-                // temporary PNG, and inserted as a picture sized to the control.
+                // temporary PNG, and inserted as a picture sized to the control. The picture is
+                // saved with the workbook, so the file is deleted then.
                 using (var bitmap = new Bitmap(control.Size.Width, control.Size.Height))
                 {
                     control.DrawToBitmap(bitmap, new Rectangle(new Point(0, 0), bitmap.Size));
                     string file = Path.GetTempPath() + System.Guid.NewGuid().ToString().Replace("-", "") + ".png";
                     bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
                     asheet.Shapes.AddPicture(file, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoCTrue, 0, 0, control.Width, control.Height);
+                    File.Delete(file);
                 }
 
                 Range fotnenote = asheet.Range[asheet.Cells[40, 1],
@@ -171,6 +174,7 @@ namespace zalvitec
             {
                 string file = Path.GetTempPath() + "JALSAVEL_LOG_" + System.Guid.NewGuid().ToString().Replace("-", "") + ".txt";
                 System.IO.File.AppendAllText(file, ex.Message + ex.StackTrace);
+                System.Windows.Forms.MessageBox.Show(ex.Message, "Word cloud error");
             }
 
         }

@@ -53,7 +53,7 @@ namespace zalvitec
             rangeD.Font.Size = 16;
             rangeD.Value = "Extracted entities [" + results.Count.ToString() + " documents]";
             rangeD.Interior.Color = ColorTranslator.ToOle(Color.LightBlue);
-            rangeD.HorizontalAlignment = HorizontalAlignment.Center;
+            rangeD.HorizontalAlignment = XlHAlign.xlHAlignCenter;
 
 
             // DefaultIfEmpty leaves a single null when no document has entities, so the check

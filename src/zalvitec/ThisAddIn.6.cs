@@ -78,7 +78,7 @@ namespace zalvitec
             range.Font.Size = 16;
             range.Value = "Keyword Analysis " + (zalvitec.Properties.Settings.Default.TwitterMode ? " - Twitter mode " : "") + "[" + gridResults.RowCount.ToString() + " documents]";
             range.Interior.Color = ColorTranslator.ToOle(Color.LightBlue);
-            range.HorizontalAlignment = HorizontalAlignment.Center;
+            range.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
 
             ws.Range["A2", "J3"].Merge();
             ws.Range["A2", "J3"].Rows.Merge();
@@ -157,10 +157,10 @@ namespace zalvitec
                         foreach (string keyword in denormalized)
                         {
                             // Scores may use a comma as the decimal mark, which would split them
-                            // apart. Turning "0," and "1," into "0." and "1." keeps a keyword at
-                            // three fields, e.g. "price,negative,-0,45" becomes "price",
-                            // "negative", "-0.45".
-                            var keywordElements = keyword.Replace("0,", "0.").Replace("1,", "1.").Split(',');
+                            // apart. Turning the score's "0," or "1," into "0." or "1." keeps a
+                            // keyword at three fields, e.g. "price,negative,-0,45" becomes "price",
+                            // "negative", "-0.45"; a name such as "x10" keeps its comma.
+                            var keywordElements = Regex.Replace(keyword, @"([01]),(?=[0-9]+\s*$)", "$1.").Split(',');
 
                             // Entries that do not split into exactly concept, sentiment and score
                             // are skipped without notice.
@@ -211,7 +211,7 @@ namespace zalvitec
 
             spRow = spRow + 1;
 
-            int clfr = 1, negativeCount = 0, positiveCount = 0, neutralCount = 0;
+            int clfr = 1, clfrMentions = 1, negativeCount = 0, positiveCount = 0, neutralCount = 0;
 
             // Groups rows by sentence number and lists each sentence's keywords from highest to
             // lowest score.
@@ -221,10 +221,13 @@ namespace zalvitec
 
                 int color = 0;
                 // The shading index moves up once per new sentence number, so the two shades
-                // alternate by sentence rather than by row. Numbers go up one at a time, e.g.
-                // 1,1,2,3,3 gives shades odd,odd,even,odd,odd.
-                if (clfr != x.Mentions)
+                // alternate by sentence rather than by row, even where a number is skipped, e.g.
+                // 1,1,2,4,4 gives shades odd,odd,even,odd,odd.
+                if (clfrMentions != x.Mentions)
+                {
+                    clfrMentions = x.Mentions;
                     clfr++;
+                }
 
                 if (clfr % 2 == 0)
                 {
@@ -381,7 +384,8 @@ namespace zalvitec
             // Negatives. Legend entries 1 to 3 below rely on this order, so reorder them together.
             cSeries.XValues = ws.Range[ws.Cells[spRow - 2, spColumn], ws.Cells[spRow, spColumn]];
             cSeries.Values = ws.Range[ws.Cells[spRow - 2, spColumn + 1], ws.Cells[spRow, spColumn + 1]];
-            Excel.Axis valueAxis = ch.Axes(Excel.XlAxisType.xlValue, Excel.XlAxisGroup.xlPrimary) as Excel.Axis;
+            // A pie chart has no axes, and Excel fails the Axes call on one.
+            Excel.Axis valueAxis = ch.ChartType == Excel.XlChartType.xlPie ? null : ch.Axes(Excel.XlAxisType.xlValue, Excel.XlAxisGroup.xlPrimary) as Excel.Axis;
 
             cSeries.ApplyDataLabels(
                 LegendKey: true,

@@ -627,7 +627,7 @@ namespace zalvitec
             // placeholder if the grid shows one.
             oRngx.Value = "Summary Report " + (Settings.Default.TwitterMode ? " - Twitter mode " : "") + "[" + gridResults.RowCount.ToString() + " documents]";
             oRngx.Interior.Color = System.Drawing.ColorTranslator.ToOle(Color.LightBlue);
-            oRngx.HorizontalAlignment = System.Windows.Forms.HorizontalAlignment.Center;
+            oRngx.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
 
             newSheet.Range["A2", "N3"].Merge();
             newSheet.Range["A2", "N3"].Rows.Merge();

@@ -25,7 +25,7 @@ namespace zalvitec
             // cancels before anything is written to the sheet.
             if (!zalvitec.Properties.Settings.Default.DoNotShowCatOptions)
             {
-                FormCategoryOptions optionsForm = new FormCategoryOptions(!Properties.Settings.Default.ShowAutoCats, !Properties.Settings.Default.ShowUserCats);
+                using FormCategoryOptions optionsForm = new FormCategoryOptions(!Properties.Settings.Default.ShowAutoCats, !Properties.Settings.Default.ShowUserCats);
                 Windows.DialogResult result = optionsForm.ShowDialog();
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {
@@ -66,11 +66,11 @@ namespace zalvitec
                 nextResultsRow = nextRow;
             }
 
-            /* get culture-dependent decimal format */
+            /* get decimal format */
             String decSep = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            // The format string is built from the current culture's separator, so scores show as
-            // "0,00" under a comma-decimal culture.
-            String decFormat = "0" + decSep + "00";
+            // NumberFormat takes Excel's invariant syntax, where "." is the decimal mark in every
+            // culture; Excel still shows scores with the culture's separator, e.g. "0,45".
+            String decFormat = "0.00";
 
             List<Category> cats = new List<Category>();
             // Documents whose AutoCategories is null are skipped here and again when rows are
@@ -96,7 +96,7 @@ namespace zalvitec
                 mergeTitle.Font.Size = 16;
                 mergeTitle.Value = "Auto Categories " + (zalvitec.Properties.Settings.Default.TwitterMode ? " - Twitter mode " : "") + "[" + results.Count().ToString() + " documents]";
                 mergeTitle.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.LightBlue);
-                mergeTitle.HorizontalAlignment = Windows.HorizontalAlignment.Center;
+                mergeTitle.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
 
                 // This checks cats, not autoCatIdentifier, but both are empty or non-empty
                 // together, so the header loop runs only when there is at least one scored
@@ -215,7 +215,7 @@ namespace zalvitec
                 userTitle.Font.Size = 16;
                 userTitle.Value = "User Categories " + (zalvitec.Properties.Settings.Default.TwitterMode ? " - Twitter mode " : "") + "[" + results.Count().ToString() + " documents]";
                 userTitle.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.LightBlue);
-                userTitle.HorizontalAlignment = Windows.HorizontalAlignment.Center;
+                userTitle.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
 
                 if (userCats != null && userCats.Any())
                 {

@@ -217,7 +217,8 @@ namespace zalvitec
             try
             {
                 dynamic app = Marshal.GetActiveObject("Excel.Application");
-                if (app.Windows.Count > 1)
+                // One Excel instance may hold many workbook windows, so Excel processes are counted.
+                if (System.Diagnostics.Process.GetProcessesByName("EXCEL").Length > 1)
                 {
                     return false;
                 }
@@ -233,7 +234,7 @@ namespace zalvitec
         }
         public void RunAnalysis()
         {
-            if (Properties.Settings.Default.APIkey == "" && Properties.Settings.Default.APISecret == "")
+            if (Properties.Settings.Default.APIkey == "" || Properties.Settings.Default.APISecret == "")
             {
                 Globals.Ribbons.RibbonMenu.ActivateTab();
 
@@ -266,7 +267,7 @@ namespace zalvitec
         }
         public void RunCategorization()
         {
-            if (Properties.Settings.Default.APIkey == "" && Properties.Settings.Default.APISecret == "")
+            if (Properties.Settings.Default.APIkey == "" || Properties.Settings.Default.APISecret == "")
             {
                 Globals.Ribbons.RibbonMenu.ActivateTab();
 
@@ -299,7 +300,7 @@ namespace zalvitec
         }
         public void RunExtraction()
         {
-            if (Properties.Settings.Default.APIkey == "" && Properties.Settings.Default.APISecret == "")
+            if (Properties.Settings.Default.APIkey == "" || Properties.Settings.Default.APISecret == "")
             {
                 Globals.Ribbons.RibbonMenu.ActivateTab();
 
@@ -333,7 +334,7 @@ namespace zalvitec
         public void RunTwitterSearchAnalysis(string search)
         {
              
-            if (Properties.Settings.Default.APIkey == "" && Properties.Settings.Default.APISecret == "")
+            if (Properties.Settings.Default.APIkey == "" || Properties.Settings.Default.APISecret == "")
             {
                 Globals.Ribbons.RibbonMenu.ActivateTab();
 
@@ -359,7 +360,7 @@ namespace zalvitec
         public void RunFacebookSearchAnalysis(string search, DateTime from, DateTime to)
         {
 
-            if (Properties.Settings.Default.APIkey == "" && Properties.Settings.Default.APISecret == "")
+            if (Properties.Settings.Default.APIkey == "" || Properties.Settings.Default.APISecret == "")
             {
                 Globals.Ribbons.RibbonMenu.ActivateTab();
 
@@ -402,7 +403,7 @@ namespace zalvitec
             buttonH2 = AddContextMenuButton("Column", "Categorize Selection");
             buttonH3 = AddContextMenuButton("Column", "Extract from Selection");
 
-            if (Properties.Settings.Default.APIkey == "" && Properties.Settings.Default.APISecret == "")
+            if (Properties.Settings.Default.APIkey == "" || Properties.Settings.Default.APISecret == "")
             {
                 ShowLoginPrompt();
             }

@@ -30,9 +30,9 @@ namespace zalvitec
             string accessTokenSecret = Properties.Settings.Default.TwitterAPI_accessTokenSecret;
             #endregion
 
-            // Only parentheses and spaces are escaped here; any other reserved character in the
-            // query reaches the URL as typed.
-            search = search.Replace(")", "%29").Replace("(", "%28").Replace(" ", "%20");
+            // The whole query is escaped, so a reserved character such as # & or + is searched
+            // for as typed.
+            search = Uri.EscapeDataString(search);
             // This sets the protocol process-wide, so it affects every later request in the
             // add-in, not just this one.
             ServicePointManager
@@ -47,10 +47,23 @@ namespace zalvitec
                 // The token is appended unescaped, as returned by the previous response.
                 url += "&next_token=" + max_id;
             }
+            // App-only sign-in: the consumer key and secret buy the bearer token at the API's
+            // oauth2/token address.
+            WebRequest tokenReq = WebRequest.Create(new Uri(new Uri(Properties.Settings.Default.TwitterAPI_searchUrl), "/oauth2/token"));
+            tokenReq.Method = "POST";
+            tokenReq.ContentType = "application/x-www-form-urlencoded;charset=UTF-8";
+            tokenReq.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Uri.EscapeDataString(consumerKey) + ":" + Uri.EscapeDataString(consumerSecret))));
+            using (var body = new StreamWriter(tokenReq.GetRequestStream()))
+                body.Write("grant_type=client_credentials");
+            string bearer;
+            using (WebResponse tokenResponse = tokenReq.GetResponse())
+            using (var reader = new StreamReader(tokenResponse.GetResponseStream()))
+                bearer = JObject.Parse(reader.ReadToEnd())["access_token"].ToString();
+
             WebRequest req = WebRequest.Create(url);
             req.Method = "GET";
             req.ContentType = "application/json";
-            req.Headers.Add("Authorization", "Bearer " + consumerKey);
+            req.Headers.Add("Authorization", "Bearer " + bearer);
             using (WebResponse response = req.GetResponse())
             {
                 using (Stream stream = response.GetResponseStream())

@@ -240,7 +240,8 @@ namespace Microsoft.Office.Interop.Excel
         public Range EntireRow => new Range(Sheet, R1, 1, R2, Worksheet.MaxCol);
         public Font Font => new Font(new CellSet(this));
         public Interior Interior => new Interior(new CellSet(this));
-        public object HorizontalAlignment { get => Read(c => c.HAlign); set => Write(c => c.HAlign = value); }
+        // Excel takes only its own XlHAlign constants here; another enum's value fails as in Excel.
+        public object HorizontalAlignment { get => Read(c => c.HAlign); set => Write(c => c.HAlign = value is XlHAlign ? value : throw new COMException("Unable to set the HorizontalAlignment property of the Range class")); }
         public object NumberFormat { get => Read(c => c.NumberFormat); set => Write(c => c.NumberFormat = value); }
         public object WrapText { get => Read(c => c.WrapText); set => Write(c => c.WrapText = value); }
         public Comment Comment => (Comment)Read(c => c.Comment);
@@ -592,7 +593,8 @@ namespace Microsoft.Office.Interop.Excel
             this.owner = owner;
         }
 
-        public string PictureFile { get; internal set; }
+        // The picture's bytes: a picture added with LinkToFile off lives in the workbook.
+        public byte[] Picture { get; internal set; }
         public float Left { get; set; }
         public float Top { get; set; }
         public float Width { get; set; }
@@ -616,7 +618,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public Shape AddPicture(string Filename, MsoTriState LinkToFile, MsoTriState SaveWithDocument, float Left, float Top, float Width, float Height)
         {
-            var shape = new Shape(this) { PictureFile = Filename, Left = Left, Top = Top, Width = Width, Height = Height };
+            var shape = new Shape(this) { Picture = System.IO.File.ReadAllBytes(Filename), Left = Left, Top = Top, Width = Width, Height = Height };
             lock (app.Sync) list.Add(shape);
             app.OnChanged();
             return shape;

@@ -277,7 +277,7 @@ namespace ExcelStandIn
             lock (Application.Sync)
             {
                 shownSheet = Application.Active;
-                pictures = shownSheet.Shapes.Cast<Excel.Shape>().Where(p => p.PictureFile != null).ToArray();
+                pictures = shownSheet.Shapes.Cast<Excel.Shape>().Where(p => p.Picture != null).ToArray();
                 selection = shownSheet.Sel;
                 rows = Math.Max(shownSheet.CellMap.Keys.Select(k => k.Item1).DefaultIfEmpty().Max() + 20, 100);
                 columns = Math.Max(shownSheet.CellMap.Keys.Select(k => k.Item2).Concat(shownSheet.Widths.Keys).DefaultIfEmpty().Max() + 2, 26);
@@ -307,6 +307,7 @@ namespace ExcelStandIn
             // Pictures lie over the grid at their place on the sheet.
             foreach (var shown in grid.Controls.OfType<PictureBox>().ToList())
             {
+                shown.Image.Dispose();
                 shown.Dispose();
             }
             foreach (var picture in pictures)
@@ -314,7 +315,7 @@ namespace ExcelStandIn
                 grid.Controls.Add(new PictureBox
                 {
                     Bounds = new Rectangle(grid.RowHeadersWidth + (int)picture.Left, grid.ColumnHeadersHeight + (int)picture.Top, (int)picture.Width, (int)picture.Height),
-                    ImageLocation = picture.PictureFile,
+                    Image = Image.FromStream(new MemoryStream(picture.Picture)),
                     SizeMode = PictureBoxSizeMode.Zoom
                 });
             }
@@ -402,8 +403,8 @@ namespace ExcelStandIn
                 if (!fonts.TryGetValue(style, out Font font)) fonts[style] = font = new Font(grid.Font, style);
                 e.CellStyle.Font = font;
             }
-            bool center = Equals(align, Excel.XlHAlign.xlHAlignCenter) || Equals(align, HorizontalAlignment.Center);
-            bool right = Equals(align, HorizontalAlignment.Right) || align == null && cell.Value is double;
+            bool center = Equals(align, Excel.XlHAlign.xlHAlignCenter);
+            bool right = align == null && cell.Value is double;
             e.CellStyle.Alignment = center ? DataGridViewContentAlignment.MiddleCenter : right ? DataGridViewContentAlignment.MiddleRight : DataGridViewContentAlignment.MiddleLeft;
             e.CellStyle.WrapMode = true.Equals(cell.WrapText) ? DataGridViewTriState.True : DataGridViewTriState.False;
         }

@@ -1,13 +1,19 @@
 // Stands in for the jalsavel API, the Twitter API v2 recent search and the Facebook Graph posts API:
 // an HTTP/1.1 server on 127.0.0.1 that routes by path, whether a request comes in proxy or origin form.
+// As a proxy it also opens CONNECT tunnels to itself, where it serves TLS with a certificate of its
+// own for the host asked for: made with openssl and trusted for this user with Mono's cert-sync.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -28,6 +34,9 @@ namespace WebServiceStandIn
         readonly Analyzer analyzer;
         readonly Dictionary<string, Account> accounts;
         readonly List<JObject> tweets, facebookUsers;
+        readonly JObject twitterApp;
+        readonly HashSet<string> bearerTokens = new HashSet<string>();
+        readonly Dictionary<string, X509Certificate2> certificates = new Dictionary<string, X509Certificate2>();
         readonly object sync = new object();
 
         public StandInServer(string dataDir, int port = 0)
@@ -38,6 +47,7 @@ namespace WebServiceStandIn
             var posts = Analyzer.Load<JObject>(dataDir, "posts.json");
             tweets = posts["twitter"].Cast<JObject>().ToList();
             facebookUsers = posts["facebook"].Cast<JObject>().ToList();
+            twitterApp = (JObject)posts["twitter_app"];
         }
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -75,14 +85,30 @@ namespace WebServiceStandIn
             try
             {
                 using (client)
-                using (var stream = client.GetStream())
                 {
-                    var request = ReadLine(stream).Split(' ');
-                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    for (string line; (line = ReadLine(stream)) != "";)
+                    Stream stream = client.GetStream();
+                    bool secure = false;
+                    string[] request;
+                    Dictionary<string, string> headers;
+                    while (true)
                     {
-                        int colon = line.IndexOf(':');
-                        headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+                        request = ReadLine(stream).Split(' ');
+                        headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                        for (string line; (line = ReadLine(stream)) != "";)
+                        {
+                            int colon = line.IndexOf(':');
+                            headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+                        }
+                        if (request[0] != "CONNECT" || secure)
+                            break;
+                        // A tunnel to host:443 ends here: the request inside comes over TLS. The
+                        // certificate is trusted before the client starts its handshake.
+                        var certificate = Certificate(request[1].Split(':')[0]);
+                        Write(stream, "HTTP/1.1 200 Connection established\r\n\r\n");
+                        var tls = new SslStream(stream);
+                        tls.AuthenticateAsServer(certificate);
+                        stream = tls;
+                        secure = true;
                     }
                     if (headers.TryGetValue("Expect", out var expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
                         Write(stream, "HTTP/1.1 100 Continue\r\n\r\n");
@@ -96,7 +122,7 @@ namespace WebServiceStandIn
                     object answer;
                     try
                     {
-                        (status, answer) = Route(request[0], request[1], headers, Encoding.UTF8.GetString(body));
+                        (status, answer) = Route(request[0], request[1], headers, Encoding.UTF8.GetString(body), secure);
                     }
                     catch (Exception ex)
                     {
@@ -106,10 +132,48 @@ namespace WebServiceStandIn
                     Write(stream, "HTTP/1.1 " + status + " " + (status == 200 ? "OK" : ((HttpStatusCode)status).ToString())
                         + "\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: " + json.Length + "\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n");
                     stream.Write(json, 0, json.Length);
+                    stream.Flush();
+                    stream.Dispose();
                 }
             }
             catch (Exception)
             {
+            }
+        }
+
+        /// <summary>The certificate for a host name, made and trusted the first time it is asked for.</summary>
+        X509Certificate2 Certificate(string host)
+        {
+            if (!Regex.IsMatch(host, "^[A-Za-z0-9.-]+$"))
+                throw new ArgumentException("Not a host name: " + host);
+            lock (certificates)
+            {
+                if (!certificates.TryGetValue(host, out var certificate))
+                {
+                    string dir = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "WebServiceStandIn")).FullName;
+                    string pem = Path.Combine(dir, host + ".pem"), key = Path.Combine(dir, host + ".key"), pfx = Path.Combine(dir, host + ".pfx");
+                    if (!File.Exists(pfx))
+                    {
+                        Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=" + host + " -addext subjectAltName=DNS:" + host + " -keyout \"" + key + "\" -out \"" + pem + "\"");
+                        // Mono reads only the older PKCS#12 ciphers.
+                        Run("openssl", "pkcs12 -export -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -inkey \"" + key + "\" -in \"" + pem + "\" -out \"" + pfx + "\"");
+                    }
+                    Run("cert-sync", "--quiet --user \"" + pem + "\"");
+                    certificates[host] = certificate = new X509Certificate2(pfx, "");
+                }
+                return certificate;
+            }
+        }
+
+        static void Run(string program, string arguments)
+        {
+            using (var process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
+            {
+                process.StandardOutput.ReadToEnd();
+                string error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                    throw new InvalidOperationException(program + " failed: " + error);
             }
         }
 
@@ -132,7 +196,7 @@ namespace WebServiceStandIn
             stream.Write(bytes, 0, bytes.Length);
         }
 
-        (int, object) Route(string method, string target, Dictionary<string, string> headers, string body)
+        (int, object) Route(string method, string target, Dictionary<string, string> headers, string body, bool secure)
         {
             // Proxy form carries the whole address: keep only the path and query.
             if (target.StartsWith("http://") || target.StartsWith("https://"))
@@ -149,10 +213,15 @@ namespace WebServiceStandIn
                 query[Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq))] = eq < 0 ? "" : Uri.UnescapeDataString(pair.Substring(eq + 1));
             }
             var parts = path.Trim('/').Split('/');
+            // The jalsavel API carries the account's key and secret: it answers over TLS only.
+            if (!secure && (parts[0] == "ApiConfig" || parts[0] == "Document"))
+                return (403, new { error = "HTTPS is required." });
             if (method == "POST" && parts.Length == 2 && parts[0] == "ApiConfig" && (parts[1] == "GetConfig" || parts[1] == "SaveConfig"))
                 return (200, Config(parts[1] == "SaveConfig", JObject.Parse(body)));
             if (method == "POST" && parts.Length == 2 && parts[0] == "Document" && new[] { "Analysis", "Categorization", "Extraction" }.Contains(parts[1]))
                 return (200, Document(parts[1], JObject.Parse(body)));
+            if (method == "POST" && path == "/oauth2/token")
+                return TwitterToken(headers, body);
             if (method == "GET" && path == "/2/tweets/search/recent")
                 return Twitter(query, headers);
             if (method == "GET" && parts.Length == 3 && parts[0] == "v3.2" && parts[2] == "posts")
@@ -208,10 +277,28 @@ namespace WebServiceStandIn
             return analyzer.Analyse(kind, doc, blacklist, userModel);
         }
 
+        /// <summary>App-only sign-in: the consumer key and secret, escaped and in Basic form, buy a bearer token.</summary>
+        (int, object) TwitterToken(Dictionary<string, string> headers, string body)
+        {
+            headers.TryGetValue("Authorization", out var auth);
+            string[] app = auth != null && auth.StartsWith("Basic ")
+                ? Encoding.UTF8.GetString(Convert.FromBase64String(auth.Substring(6).Trim())).Split(':').Select(Uri.UnescapeDataString).ToArray() : new string[0];
+            if (body.Trim() != "grant_type=client_credentials" || app.Length != 2
+                || app[0] != (string)twitterApp["consumer_key"] || app[1] != (string)twitterApp["consumer_secret"])
+                return (403, new { errors = new[] { new { code = 99, message = "Unable to verify your credentials" } } });
+            string token = Guid.NewGuid().ToString("N");
+            lock (sync)
+                bearerTokens.Add(token);
+            return (200, new { token_type = "bearer", access_token = token });
+        }
+
         (int, object) Twitter(Dictionary<string, string> query, Dictionary<string, string> headers)
         {
             headers.TryGetValue("Authorization", out var auth);
-            if (auth == null || !auth.StartsWith("Bearer ") || auth.Substring(7).Trim() == "")
+            bool known;
+            lock (sync)
+                known = auth != null && auth.StartsWith("Bearer ") && bearerTokens.Contains(auth.Substring(7).Trim());
+            if (!known)
                 return (401, new { title = "Unauthorized", status = 401, detail = "A bearer token is required." });
             var words = Get(query, "query").ToLowerInvariant().Split(' ').Select(w => w.Trim('"', '(', ')')).Where(w => w != "").ToList();
             var now = DateTime.UtcNow;

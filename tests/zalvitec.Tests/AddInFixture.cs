@@ -45,7 +45,7 @@ namespace zalvitec.Tests
                 Window = Host.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zalvitec.dll"), null,
                     "APIkey=", "APISecret=", "RequestIntervalSec=0", "UseProxy=True", "ProxyHost=127.0.0.1", "ProxyPort=" + server.Port,
                     "TwitterAPI_searchUrl=" + service + "/2/tweets/search/recent", "Facebook_graphUrl=" + service + "/v3.2/",
-                    "TwitterAPI_consumerKey=demo-bearer", "Facebook_access_token=demo-token");
+                    "TwitterAPI_consumerKey=demo-twitter-key", "TwitterAPI_consumerSecret=demo-twitter-secret", "Facebook_access_token=demo-token");
                 Window.Shown += (s, e) => shown.Set();
                 System.Windows.Forms.Application.Run(Window);
             });
@@ -75,9 +75,9 @@ namespace zalvitec.Tests
         public Task Begin(Action action) => Task.Run(() => OnUi(action));
 
         /// <summary>Waits for the open form of that type (and title); message boxes only when asked for.</summary>
-        public T WaitFor<T>(string title = null, bool messageBox = false) where T : Form
+        public T WaitFor<T>(string title = null, bool messageBox = false, int seconds = 30) where T : Form
         {
-            var until = DateTime.Now.AddSeconds(30);
+            var until = DateTime.Now.AddSeconds(seconds);
             while (DateTime.Now < until)
             {
                 T form = null;

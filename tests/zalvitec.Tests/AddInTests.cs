@@ -96,21 +96,50 @@ namespace zalvitec.Tests
             }
         }
 
+        void Cancel() => addIn.OnUi(() => typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(Find<LinkLabel>(Globals.ThisAddIn.AnalysisPane, "btnCancel"), new object[] { new LinkLabelLinkClickedEventArgs(null) }));
+
         [Fact]
-        public void CancelStopsTheRunningAnalysis()
+        public void CancelStopsTheRunningAnalysisAndShowsTheResultsSoFar()
         {
-            addIn.SelectTexts(Enumerable.Range(1, 5).Select(i => Positive + " " + i).ToArray());
+            Settings.Default.RequestIntervalSec = 1;
+            try
+            {
+                foreach (var run in new[] { "btnRunAnalysis", "btnCategorize" })
+                {
+                    addIn.SelectTexts(Enumerable.Range(1, 5).Select(i => Positive + " " + i).ToArray());
+                    addIn.OnUi(() => addIn.Window.ClickRibbon(run));
+                    Assert.True(SpinWait.SpinUntil(() => Find<Label>(Globals.ThisAddIn.AnalysisPane, "lblProgressInfo").Text.StartsWith("processing 1 "), 30000));
+                    Cancel();
+                    addIn.WaitForRun();
+
+                    Assert.InRange(AnalysisPane.CurrentResultSet.Count, 1, 4);
+                    Assert.False(AnalysisPane.AnalysisInProgress);
+                    // The final view of the results so far has no current row.
+                    Assert.Null(addIn.OnUi(() => addIn.PaneGrid.CurrentCell));
+                }
+            }
+            finally
+            {
+                Settings.Default.RequestIntervalSec = 0;
+            }
+        }
+
+        [Fact]
+        public void AnalyzeWarnsOnceOfAThousandTextsInAVeryLargeSelection()
+        {
+            addIn.SelectTexts(new[] { Positive }.Concat(Enumerable.Repeat("ok", 999)).ToArray());
+            addIn.OnUi(() => addIn.Window.SelectRange("A1:A10001"));
             Settings.Default.RequestIntervalSec = 1;
             try
             {
                 addIn.OnUi(() => addIn.Window.ClickRibbon("btnRunAnalysis"));
-                Thread.Sleep(1500);
-                addIn.OnUi(() => typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(Find<LinkLabel>(Globals.ThisAddIn.AnalysisPane, "btnCancel"), new object[] { new LinkLabelLinkClickedEventArgs(null) }));
+                var warning = addIn.WaitFor<Form>("Warning", true);
+                addIn.AnswerMessage("Warning");
+                Assert.True(SpinWait.SpinUntil(() => warning.IsDisposed || !warning.Visible, 10000));
+                Assert.Throws<TimeoutException>(() => addIn.WaitFor<Form>("Warning", true, 3));
+                Cancel();
                 addIn.WaitForRun();
-
-                Assert.InRange(AnalysisPane.CurrentResultSet.Count, 1, 4);
-                Assert.False(AnalysisPane.AnalysisInProgress);
             }
             finally
             {
@@ -121,38 +150,45 @@ namespace zalvitec.Tests
         [Fact]
         public void CategorizeSelectionWritesTheCategorisationBlockWithTheChosenOptions()
         {
-            addIn.SelectTexts("The battery and the screen are great.", "Delivery was late and the price too high.");
-            addIn.OnUi(() => addIn.Window.ClickContextMenu("Categorize Selection", "Row"));
-            addIn.WaitForRun();
-            Assert.True(Globals.Ribbons.RibbonMenu.btnCategorize.Checked);
-            Assert.All(AnalysisPane.CurrentResultSet, r => Assert.NotEmpty(r.AutoCategories));
-            int sheets = addIn.Excel.Sheets.Count;
-
-            var cancelled = addIn.Begin(() => addIn.ClickPane("btnNewSheet"));
-            addIn.Answer<FormCategoryOptions>(f => Click(f, "btnCancel"));
-            cancelled.Wait();
-            Assert.Equal(sheets, addIn.Excel.Sheets.Count);
-
-            var written = addIn.Begin(() => addIn.ClickPane("btnNewSheet"));
-            addIn.Answer<FormCategoryOptions>(f =>
-            {
-                Find<CheckBox>(f, "chkUserCats").Checked = false;
-                Click(f, "btnOK");
-            });
-            written.Wait();
+            // Neither slang detection nor the culture's decimal comma changes what is shown.
+            Settings.Default.DetectSlang = false;
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             try
             {
+                addIn.SelectTexts("The battery and the screen are great.", "Delivery was late and the price too high.");
+                addIn.OnUi(() => addIn.Window.ClickContextMenu("Categorize Selection", "Row"));
+                addIn.WaitForRun();
+                Assert.True(Globals.Ribbons.RibbonMenu.btnCategorize.Checked);
+                Assert.All(AnalysisPane.CurrentResultSet, r => Assert.NotEmpty(r.AutoCategories));
+                Assert.NotNull(addIn.PaneGrid.Columns["AutoCategoriesCol"]);
+                int sheets = addIn.Excel.Sheets.Count;
+
+                var cancelled = addIn.Begin(() => addIn.ClickPane("btnNewSheet"));
+                addIn.Answer<FormCategoryOptions>(f => Click(f, "btnCancel"));
+                cancelled.Wait();
+                Assert.Equal(sheets, addIn.Excel.Sheets.Count);
+
+                var written = addIn.Begin(() => addIn.ClickPane("btnNewSheet"));
+                addIn.Answer<FormCategoryOptions>(f =>
+                {
+                    Find<CheckBox>(f, "chkUserCats").Checked = false;
+                    Click(f, "btnOK");
+                });
+                written.Wait();
                 var sheet = addIn.ActiveSheet;
                 Assert.StartsWith("Analysis", sheet.Name);
                 Assert.StartsWith("Auto Categories", Text(sheet, "A1"));
                 Assert.Equal(new[] { "Source Text", "Category 1", "Strength" }, new[] { "A2", "B2", "C2" }.Select(a => Text(sheet, a)));
                 Assert.Equal("The battery and the screen are great.", Text(sheet, "A3"));
+                Assert.Contains(new[] { "C3", "E3", "G3" }, a => System.Text.RegularExpressions.Regex.IsMatch(Text(sheet, a), @"^[01],\d\d$"));
                 Assert.DoesNotContain(Enumerable.Range(1, 30), row => Text(sheet, "A" + row).StartsWith("User Categories"));
                 Assert.False(Settings.Default.ShowUserCats);
             }
             finally
             {
-                Settings.Default.ShowUserCats = true;
+                Settings.Default.ShowUserCats = Settings.Default.DetectSlang = true;
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
@@ -215,7 +251,7 @@ namespace zalvitec.Tests
             var sheet = addIn.ActiveSheet;
             Assert.StartsWith("Word Cloud", sheet.Name);
             var picture = sheet.Shapes.Cast<Excel.Shape>().Single();
-            using (var image = new Bitmap(picture.PictureFile))
+            using (var image = new Bitmap(new MemoryStream(picture.Picture)))
             {
                 Assert.Equal(1000, image.Width);
                 Assert.Contains(Enumerable.Range(0, 100), i => image.GetPixel(i * 10, 300).ToArgb() != Color.White.ToArgb());
@@ -264,7 +300,7 @@ namespace zalvitec.Tests
         [Fact]
         public void KeywordAnalysisListsEachKeywordWithItsSentenceInAComment()
         {
-            addIn.RunAnalysis("The battery life is great but London is grey.");
+            addIn.RunAnalysis("The battery life is great but London is grey.", "The x10 camera is excellent.");
 
             addIn.OnUi(() => Globals.ThisAddIn.AnalysisPane.btnKeywordAnalysis_Click(null, null));
 
@@ -274,6 +310,7 @@ namespace zalvitec.Tests
             var keyword = Text(sheet, "B5");
             Assert.Contains(keyword, AnalysisPane.CurrentResultSet[0].Keywords.Select(k => k.Text));
             Assert.Contains("## " + keyword + " ##", sheet.Range["A5"].Comment.Text());
+            Assert.Contains(Enumerable.Range(5, 10), row => Text(sheet, "B" + row) == "x10");
             Assert.Equal(1, ((Excel.ChartObjects)sheet.ChartObjects()).Count);
         }
 

@@ -154,6 +154,7 @@ namespace zalvitec.Tests
                 pages++;
             } while (next != "");
             Assert.True(pages > 1);
+            Assert.Equal(new[] { "Sunset over the river tonight #nofilter" }, TwitterSearch.ProcessSearch("#nofilter", ref next).Select(p => p.text));
 
             var token = Settings.Default.TwitterAPI_consumerKey;
             Settings.Default.TwitterAPI_consumerKey = "";

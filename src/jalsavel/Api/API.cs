@@ -8,7 +8,7 @@ namespace jalsavel.Api
     /// </summary>
     public class API
     {
-        public static string ApiUrl = @"http://api.textanalysis.example/Document/";
+        public static string ApiUrl = @"https://api.textanalysis.example/Document/";
 
         public static DocumentResult GetDocumentAnalysisResult(Document doc)
         {

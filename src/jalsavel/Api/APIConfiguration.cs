@@ -14,14 +14,14 @@ namespace jalsavel.Api
             public string Text { get; set; }
         }
 
-        public static string ApiUrl = @"http://api.textanalysis.example/ApiConfig/";
+        public static string ApiUrl = @"https://api.textanalysis.example/ApiConfig/";
 
         public const SerializeFormats ApiSerializeFormat = SerializeFormats.Json;  // Serialize text mode format
         public const bool ApiUseCompression = true;
 
         public static ApiConfig GetConfig(ApiConfig reqDoc)
         {
-            ApiUrl = @"http://api.textanalysis.example/ApiConfig/GetConfig";
+            ApiUrl = @"https://api.textanalysis.example/ApiConfig/GetConfig";
 
             var result = SendRequest(reqDoc);
             return result;
@@ -29,7 +29,7 @@ namespace jalsavel.Api
 
         public static ApiConfig SaveConfig(ApiConfig reqDoc)
         {
-            ApiUrl = @"http://api.textanalysis.example/ApiConfig/SaveConfig";
+            ApiUrl = @"https://api.textanalysis.example/ApiConfig/SaveConfig";
 
             var result = SendRequest(reqDoc);
             return result;

@@ -67,7 +67,6 @@ namespace zalvitec
             }
 
             /* get decimal format */
-            String decSep = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             // NumberFormat takes Excel's invariant syntax, where "." is the decimal mark in every
             // culture; Excel still shows scores with the culture's separator, e.g. "0,45".
             String decFormat = "0.00";

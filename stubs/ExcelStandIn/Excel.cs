@@ -241,7 +241,16 @@ namespace Microsoft.Office.Interop.Excel
         public Font Font => new Font(new CellSet(this));
         public Interior Interior => new Interior(new CellSet(this));
         // Excel takes only its own XlHAlign constants here; another enum's value fails as in Excel.
-        public object HorizontalAlignment { get => Read(c => c.HAlign); set => Write(c => c.HAlign = value is XlHAlign ? value : throw new COMException("Unable to set the HorizontalAlignment property of the Range class")); }
+        public object HorizontalAlignment
+        {
+            get => Read(c => c.HAlign);
+            set
+            {
+                if (!(value is XlHAlign))
+                    throw new COMException("Unable to set the HorizontalAlignment property of the Range class");
+                Write(c => c.HAlign = value);
+            }
+        }
         public object NumberFormat { get => Read(c => c.NumberFormat); set => Write(c => c.NumberFormat = value); }
         public object WrapText { get => Read(c => c.WrapText); set => Write(c => c.WrapText = value); }
         public Comment Comment => (Comment)Read(c => c.Comment);
